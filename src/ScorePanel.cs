@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class ScorePanel : UIPanel {
+
+	public tk2dUIItem btnClose;
+	public tk2dTextMesh txtScore;
+
+	public override void Open ()
+	{
+		btnClose.OnClick += HandleOnClickBtnClose;
+	    txtScore.text = PlayerPrefs.GetInt("Score", 0).ToString();
+		txtScore.Commit();
+        base.Open ();
+    }
+
+	void HandleOnClickBtnClose ()
+	{
+		UIController.Instance.ChangePanel(HTSequenceId.MainMenuScreen);
+	}
+
+	public override void Close ()
+	{
+		btnClose.OnClick -= HandleOnClickBtnClose;
+		base.Close ();
+	}
+}
