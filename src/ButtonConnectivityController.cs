@@ -49,7 +49,7 @@ public class ButtonConnectivityController : MonoBehaviour {
 	/// <summary>
 	/// Changes only alpha on every child sprite and text mesh, keeping their RGB.
 	/// </summary>
-	public void Dim(GameObject obj, float alpha){
+	public static void Dim(GameObject obj, float alpha){
 		tk2dBaseSprite[] sprites = obj.GetComponentsInChildren<tk2dBaseSprite>();
 		tk2dTextMesh[] mesh= obj.GetComponentsInChildren<tk2dTextMesh>();
 		

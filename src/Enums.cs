@@ -30,7 +30,8 @@ public enum HTSequenceId {
 	FriendsRequestScreen,
 	AppRequestScreen,
 	MailAnimation,
-	FriendGiftScreen
+	FriendGiftScreen,
+	None
 }
 
 #endregion

@@ -25,3 +25,18 @@ public class FBAppRequestWrapper
 {
     public FBAppRequest[] data;
 }
+
+public class FBAppRequest
+{
+    public string id;
+    public FBUser from;
+    // The request type's name, e.g. "sends" for a gift (AppRequestTypes).
+    public string data;
+    public string message;
+}
+
+public class FBScore
+{
+    public FBUser user;
+    public int score;
+}

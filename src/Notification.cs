@@ -1,19 +1,3 @@
-/// <summary>
-/// Values index NotificationCenter's listener array, so they must stay contiguous from zero.
-/// </summary>
-public enum NotificationType
-{
-	OnMatchesFound,
-	OnRestartWithMoreTime,
-	OnPause,
-	OnEndCleanup,
-	OnResume,
-	OnPostGameStart,
-	OnAfterIPodMiniInitialize,
-	OnIconAppear,
-	OnMapReplaceValue
-}
-	
 public class Notification
 {
 	public NotificationType type;

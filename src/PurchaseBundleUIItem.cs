@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using SKUs = TalroTra.SharedEnum.SharedEnum.SKUs;
 
 public class PurchaseBundleUIItem : MonoBehaviour
 {
