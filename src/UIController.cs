@@ -42,7 +42,7 @@ public class UIController : MonoBehaviour
         HTSequence.Instance.PopulateSequenceDictionary();
         foreach (UIPanel panel in panels.Values)
         {
-            panel.Close();
+            panel.gameObject.SetActive(false);
         }
         // Listening from Start lets the tutorial, which listens from Awake, take the first play.
         NotificationCenter.AddListener(HandleReadyToPlay, NotificationType.ReadyToPlay);

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static List<string> Drawn = new List<string>();
 
         public static void QueueClick(string text) { clicks.Add(text); }
-        public static void QueueText(string label, string text) { typed[label] = text; }
+        public static void QueueText(string label, string text) { typed[label.Trim()] = text; }
 
         internal static void EndFrame()
         {
@@ -41,12 +41,12 @@ namespace UnityEngine
 
         public static string TextField(string text, params GUILayoutOption[] options)
         {
-            if (lastLabel != null && typed.TryGetValue(lastLabel, out var value))
+            if (lastLabel != null && typed.TryGetValue(lastLabel.Trim(), out var value))
             {
-                typed.Remove(lastLabel);
+                typed.Remove(lastLabel.Trim());
                 text = value;
             }
-            drawing.Add(lastLabel + ": " + text);
+            drawing.Add(lastLabel?.Trim() + ": " + text);
             return text;
         }
 
