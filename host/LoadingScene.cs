@@ -25,19 +25,17 @@ public static class LoadingScene
     static void Build(bool editMode)
     {
         StoreKitBinding.SetCatalog(Catalog());
-        var root = Root("Scene");
-        var world = root.transform;
 
-        var game = Make("GameController", world);
+        var game = Top("GameController");
         game.AddComponent<GameController>();
         var fsm = game.AddComponent<PlayMakerFSM>();
         BuildGameGraph(fsm.Fsm);
 
-        Make("HTSequence", world).AddComponent<HTSequence>();
-        Make("PoolManager", world).AddComponent<PoolManager>();
-        Make("DebugView", world).AddComponent<DebugView>();
-        Make("Flurry", world).AddComponent<FlurrySessionStarter>();
-        var services = Make("Services", world).transform;
+        Top("HTSequence").AddComponent<HTSequence>();
+        Top("PoolManager").AddComponent<PoolManager>();
+        Top("DebugView").AddComponent<DebugView>();
+        Top("Flurry").AddComponent<FlurrySessionStarter>();
+        var services = Top("Services").transform;
         services.gameObject.AddComponent<ScoreController>();
         services.gameObject.AddComponent<FoodCanController>();
         services.gameObject.AddComponent<LifeController>();
@@ -47,14 +45,14 @@ public static class LoadingScene
         var store = services.gameObject.AddComponent<StoreSettingsController>();
         store.Settings = new StoreSettings { LifeCost = 10, CanFoodBundle1 = 50, CanFoodBundle2 = 120, CanFoodBundle3 = 300, CanFoodBundle4 = 700, CanFoodBundle5 = 1500 };
 
-        var player = BuildPlayer(world);
-        var rig = BuildCameras(world, player);
-        BuildTower(world);
-        BuildDecor(world, player);
-        BuildLevelEditor(world, editMode);
-        BuildUI(world, fsm, rig);
+        var player = BuildPlayer();
+        var rig = BuildCameras(player);
+        BuildTower();
+        BuildDecor(player);
+        BuildLevelEditor(editMode);
+        BuildUI(fsm, rig);
 
-        Activate(root);
+        ActivateAll();
     }
 
     static StoreKitProduct[] Catalog()
@@ -96,23 +94,23 @@ public static class LoadingScene
         fsm.AddTransition("EditorGameStart", "ReadyToPlay", "EditorPlay");
     }
 
-    static PlayerController BuildPlayer(Transform world)
+    static PlayerController BuildPlayer()
     {
-        var go = Make("Player", world);
+        var go = Top("Player");
         go.AddComponent<Rigidbody>().isKinematic = true;
         var player = go.AddComponent<PlayerController>();
         var body = Make("Body", go.transform, new Vector3(0, 0, -Radius));
         Renderer(body, "Player");
         Box(body, new Vector3(4, 6, 4), new Vector3(0, 3, 0), false, PlayerLayer);
         player.body = body.transform;
-        player.StartingPlatform = Make("StartingPlatform", world).transform;
+        player.StartingPlatform = Top("StartingPlatform").transform;
         player.platformLayers = (1 << PlatformLayer) | (1 << ThumperLayer);
         return player;
     }
 
-    static Transform BuildCameras(Transform world, PlayerController player)
+    static Transform BuildCameras(PlayerController player)
     {
-        var rig = Make("CameraRig", world);
+        var rig = Top("CameraRig");
         rig.AddComponent<PlayerCamera>();
         var main = Make("Main Camera", rig.transform);
         main.tag = "MainCamera";
@@ -131,11 +129,11 @@ public static class LoadingScene
         return rig.transform;
     }
 
-    static void BuildTower(Transform world)
+    static void BuildTower()
     {
-        var tower = Make("Tower", world).AddComponent<TowerController>();
+        var tower = Top("Tower").AddComponent<TowerController>();
         tower.towerMaterial = new Material("Tower");
-        var singularity = Make("Singularity", world);
+        var singularity = Top("Singularity");
         tower.disintegrationPivot = singularity.transform;
         var vortex = Make("Vortex", singularity.transform).AddComponent<VortexController>();
         vortex.vortexParticles = vortex.gameObject.AddComponent<ParticleSystem>();
@@ -149,27 +147,27 @@ public static class LoadingScene
         slabComp.meshRenderer = Renderer(face, "Tower");
         tower.slabPrefab = slabComp;
 
-        var builder = Make("TowerBuilder", world).AddComponent<TowerBuilder>();
+        var builder = Top("TowerBuilder").AddComponent<TowerBuilder>();
         foreach (var prefab in Pieces.All())
         {
             builder.prefabs.Add(prefab);
         }
     }
 
-    static void BuildDecor(Transform world, PlayerController player)
+    static void BuildDecor(PlayerController player)
     {
-        var floors = Make("FloorCounters", world).AddComponent<FloorCounterController>();
+        var floors = Top("FloorCounters").AddComponent<FloorCounterController>();
         floors.player = player;
         var counter = Prefab("FloorCounter").AddComponent<FloorCounter>();
         counter.textMesh = Text(Make("Number", counter.transform, new Vector3(0, 0, -Radius - 6)).transform, "text");
         floors.floorCounterPrefab = counter;
 
-        var texts = Make("TowerTexts", world).AddComponent<TowerTextController>();
+        var texts = Top("TowerTexts").AddComponent<TowerTextController>();
         texts.towerTextPrefab = Prefab("TowerText").AddComponent<TowerText>();
 
         for (int i = 0; i < 2; i++)
         {
-            var decor = Make("DecorPlatform" + (i + 1), world, new Vector3(0, 40 + 80 * i, 0));
+            var decor = Top("DecorPlatform" + (i + 1), new Vector3(0, 40 + 80 * i, 0));
             decor.transform.localRotation = Yaw(150 + 60 * i);
             var controller = decor.AddComponent<PlatformController>();
             controller.platform = Make("Platform", decor.transform, new Vector3(0, 0, -Radius - 10)).transform;
@@ -180,9 +178,9 @@ public static class LoadingScene
         }
     }
 
-    static void BuildLevelEditor(Transform world, bool editMode)
+    static void BuildLevelEditor(bool editMode)
     {
-        var go = Make("LevelEditor", world);
+        var go = Top("LevelEditor");
         var editor = go.AddComponent<LevelEditor>();
         editor.isEditMode = editMode;
         editor.towerLayers = 1 << TowerLayer;
@@ -204,9 +202,9 @@ public static class LoadingScene
         editor.fsmController = fsm;
     }
 
-    static void BuildUI(Transform world, PlayMakerFSM fsm, Transform rig)
+    static void BuildUI(PlayMakerFSM fsm, Transform rig)
     {
-        var uiCamera = Make("UICamera", world, new Vector3(0, 0, -100)).AddComponent<Camera>();
+        var uiCamera = Top("UICamera", new Vector3(0, 0, -100)).AddComponent<Camera>();
         var markers = Make("HeightMarkers", uiCamera.transform, new Vector3(0, 0, 100)).AddComponent<HeightMarkerController>();
         markers.uiCamera = uiCamera;
         var marker = Prefab("HeightMarker").AddComponent<HeightMarker>();
@@ -214,11 +212,11 @@ public static class LoadingScene
         marker.textMesh = Text(marker.transform, "text");
         markers.markerPrefab = marker;
 
-        var fade = Make("ScreenTransition", world).AddComponent<ScreenTransitionController>();
+        var fade = Top("ScreenTransition").AddComponent<ScreenTransitionController>();
         fade.overlay = Make("Overlay", fade.transform).AddComponent<tk2dSprite>();
         fade.overlay.color = new Color(0, 0, 0, 0);
 
-        var ui = Make("UI", world);
+        var ui = Top("UI");
         var controller = ui.AddComponent<UIController>();
         controller.fsm = fsm;
         var t = ui.transform;

@@ -1,6 +1,7 @@
 // Helpers that build scene objects in code, as Unity would load them from a scene file: objects
 // are made inside an inactive root, linked, then the root is activated so that Awake runs once.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class SceneKit
@@ -33,12 +34,29 @@ public static class SceneKit
         return Make(name, parent).AddComponent<T>();
     }
 
+    static readonly List<GameObject> tops = new List<GameObject>();
+
     // A root that stays inactive while it is filled; Activate wakes it.
     public static GameObject Root(string name)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         return go;
+    }
+
+    // A scene root that wakes with the others in ActivateAll, in the order they were made.
+    public static GameObject Top(string name, Vector3 position = default(Vector3))
+    {
+        var go = Root(name);
+        go.transform.position = position;
+        tops.Add(go);
+        return go;
+    }
+
+    public static void ActivateAll()
+    {
+        foreach (var go in tops) go.SetActive(true);
+        tops.Clear();
     }
 
     public static GameObject Prefab(string name)

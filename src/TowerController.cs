@@ -20,7 +20,7 @@ public class TowerController : MonoBehaviour
     public float lookAhead = 150f;
     public float singularitySpeed = 3f;
     public float singularityAcceleration = 0.05f;
-    public int poolSize = 300;
+    public int poolSize = 600;
 
     [HideInInspector]
     public float yOffset;
