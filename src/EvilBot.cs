@@ -44,10 +44,11 @@ public class EvilBot : EnemyMinion
     {
         // The coin is spawned before base.OnPlayerEnter hides the renderer, at the loot pivot
         // height and facing the pivot.
-        Coin coin = PoolManager.Instance.Spawn<Coin>("CoinGold", (transform.position + 
+        CoinGold coin = PoolManager.Instance.Spawn<CoinGold>("CoinGold", (transform.position + 
             new Vector3(0, lootPivot.localPosition.y, 0)), horizontalPivot.rotation);
 
         coin.name = "__******Coin";
+        coin.towerObjectInfo = coin.GetPlatformInfo();
         coin.Activate();
 
         base.OnPlayerEnter();

@@ -1,6 +1,7 @@
 // Drives the host the way a user does: a scene, typed commands, and what the run printed.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,44 @@ public class Play
         PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
         play.Do("tap btnPlay", "wait 3");
         return play;
+    }
+
+    // A run of a level made of these pieces, starting on the first.
+    public static Play Level(params TowerObjectInfo[] pieces)
+    {
+        var play = MainMenu();
+        PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
+        TowerBuilder.Instance.towerObjectInfos = pieces.OrderBy(p => p.position.y).ToList();
+        PlayerController.instance.StartingPlatform.position = pieces[0].position;
+        PlayerController.instance.StartingPlatform.rotation = pieces[0].rotation;
+        play.Do("tap btnPlay", "wait 3");
+        return play;
+    }
+
+    public static T Piece<T>(string prefab, float y, float yaw = 0) where T : TowerObjectInfo, new()
+    {
+        return new T { prefabName = prefab, position = new Vector3(0, y, 0), rotation = Quaternion.Euler(0, yaw, 0) };
+    }
+
+    public static TowerObjectInfo Piece(string prefab, float y, float yaw = 0)
+    {
+        return Piece<TowerObjectInfo>(prefab, y, yaw);
+    }
+
+    public static TowerObjectInfo Platform(float y, float yaw = 0)
+    {
+        return Piece<StationaryPlatformInfo>("StationaryPlatform", y, yaw);
+    }
+
+    // The spawned piece of the prefab nearest to the height.
+    public static T At<T>(float y) where T : TowerObject
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().OrderBy(t => Mathf.Abs(t.transform.position.y - y)).First();
+    }
+
+    public static Transform Player
+    {
+        get { return PlayerController.instance.transform; }
     }
 
     public static T Find<T>() where T : UnityEngine.Object
