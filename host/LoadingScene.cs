@@ -263,9 +263,10 @@ public static class LoadingScene
         var fiksu = (Fiksu.FiksuPurchaseEvent[])Enum.GetValues(typeof(Fiksu.FiksuPurchaseEvent));
         for (int i = 0; i < 5; i++)
         {
-            var item = Make("tier" + (i + 1), buy.transform).AddComponent<PurchaseBundleUIItem>();
+            var bundle = Online(Button(buy.transform, "tier" + (i + 1)));
+            var item = bundle.gameObject.AddComponent<PurchaseBundleUIItem>();
             item.bundleID = (SKUs)i;
-            item.uiItem = Online(Button(item.transform, "btnTier" + (i + 1)));
+            item.uiItem = bundle;
             item.txtQuantity = Text(item.transform, "txtQuantity");
             item.txtCost = Text(item.transform, "txtCost");
             item.fiksuPurchaseEvent = fiksu[i % fiksu.Length];
