@@ -19,6 +19,8 @@ public static class LoadingScene
 
     public static void BuildEditor()
     {
+        // The editor hides the UI, so the tutorial, which stops time until it is closed, counts as seen.
+        PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
         Build(true);
     }
 
@@ -170,7 +172,7 @@ public static class LoadingScene
             var decor = Top("DecorPlatform" + (i + 1), new Vector3(0, 40 + 80 * i, 0));
             decor.transform.localRotation = Yaw(150 + 60 * i);
             var controller = decor.AddComponent<PlatformController>();
-            controller.platform = Make("Platform", decor.transform, new Vector3(0, 0, -Radius - 10)).transform;
+            controller.platform = Make("Deck", decor.transform, new Vector3(0, 0, -Radius - 10)).transform;
             Renderer(controller.platform.gameObject, "Decor");
             var detector = Make("Detector", decor.transform, new Vector3(0, 0, -Radius - 10));
             Box(detector, new Vector3(10, 10, 10), Vector3.zero, true);

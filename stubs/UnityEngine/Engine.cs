@@ -42,10 +42,22 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             if (!scenes.ContainsKey(name)) throw new ArgumentException("No scene named " + name);
-            foreach (var go in objects.ToArray())
+            // Every object hears OnDisable and OnDestroy while all of them still stand, then all go.
+            foreach (var mb in behaviours.ToArray())
             {
-                if (go.transform.parent == null) DestroyNow(go);
+                if (!mb.awoken) continue;
+                if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
+                mb.StopAllCoroutines();
+                Call(mb, "OnDestroy");
             }
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
+            objects.Clear();
+            behaviours.Clear();
+            colliders.Clear();
             toDestroy.Clear();
             loadedScene = name;
             scenes[name]();
