@@ -18,6 +18,10 @@ public class Play
         StoreKitBinding.ResetForTest();
         Time.timeScale = 1;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        for (int button = 0; button < 3; button++) Input.SetMouseButton(button, false);
+        Social.localUser = new UnityEngine.SocialPlatforms.LocalUser();
+        // A new run of the program: listeners left by the last scene's open panels go too.
+        NotificationCenter.Reset();
         Console.SetOut(output);
         Shell.Start(scene);
     }

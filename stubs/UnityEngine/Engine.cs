@@ -59,6 +59,8 @@ namespace UnityEngine
             behaviours.Clear();
             colliders.Clear();
             toDestroy.Clear();
+            // Answers still on their way were meant for the objects that are gone.
+            nextFrame.Clear();
             loadedScene = name;
             scenes[name]();
         }
