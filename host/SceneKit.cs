@@ -113,11 +113,6 @@ public static class SceneKit
         return AnimationCurve.Linear(0, start, 1, end);
     }
 
-    public static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
     public static Quaternion Yaw(float degrees)
     {
         return Quaternion.Euler(0, degrees, 0);
@@ -135,10 +130,5 @@ public static class SceneKit
     public static void Activate(GameObject root)
     {
         root.SetActive(true);
-    }
-
-    public static Type TypeOf(string name)
-    {
-        return typeof(TowerObject).Assembly.GetType(name);
     }
 }

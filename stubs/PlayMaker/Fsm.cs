@@ -115,18 +115,16 @@ namespace HutongGames.PlayMaker
 
         internal void Update()
         {
-            State state = activeState;
-            if (state == null)
-                return;
-            foreach (FsmStateAction action in state.actions)
-            {
-                if (activeState != state)
-                    break;
-                action.OnUpdate();
-            }
+            ForActive(action => action.OnUpdate());
         }
 
         internal void LateUpdate()
+        {
+            ForActive(action => action.OnLateUpdate());
+        }
+
+        // Stops at a transition, so the next state's actions wait for the next frame.
+        void ForActive(System.Action<FsmStateAction> call)
         {
             State state = activeState;
             if (state == null)
@@ -135,7 +133,7 @@ namespace HutongGames.PlayMaker
             {
                 if (activeState != state)
                     break;
-                action.OnLateUpdate();
+                call(action);
             }
         }
     }

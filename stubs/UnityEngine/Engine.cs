@@ -318,13 +318,12 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static readonly bool[] held = new bool[3], pressed = new bool[3], released = new bool[3];
+        static readonly bool[] held = new bool[3], pressed = new bool[3];
         public static Vector3 mousePosition;
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return pressed[button]; }
-        public static bool GetMouseButtonUp(int button) { return released[button]; }
 
         public static void PressKey(KeyCode key)
         {
@@ -336,13 +335,12 @@ namespace UnityEngine
             if (held[button] == down) return;
             held[button] = down;
             if (down) pressed[button] = true;
-            else released[button] = true;
         }
 
         internal static void EndFrame()
         {
             keysDown.Clear();
-            for (int i = 0; i < 3; i++) pressed[i] = released[i] = false;
+            for (int i = 0; i < 3; i++) pressed[i] = false;
         }
     }
 
@@ -423,11 +421,6 @@ namespace UnityEngine
         public static int seed
         {
             set { rng = new System.Random(value); }
-        }
-
-        public static float value
-        {
-            get { return (float)rng.NextDouble(); }
         }
 
         public static float Range(float min, float max)

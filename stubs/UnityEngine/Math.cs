@@ -71,11 +71,6 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
@@ -90,17 +85,6 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            if (m <= maxDistanceDelta || m == 0f)
-            {
-                return target;
-            }
-            return current + d / m * maxDistanceDelta;
         }
 
         public static float Angle(Vector3 from, Vector3 to)
@@ -399,22 +383,6 @@ namespace UnityEngine
             return m;
         }
 
-        public Vector3 MultiplyPoint3x4(Vector3 p)
-        {
-            return new Vector3(
-                m00 * p.x + m01 * p.y + m02 * p.z + m03,
-                m10 * p.x + m11 * p.y + m12 * p.z + m13,
-                m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(
-                m00 * v.x + m01 * v.y + m02 * v.z,
-                m10 * v.x + m11 * v.y + m12 * v.z,
-                m20 * v.x + m21 * v.y + m22 * v.z);
-        }
-
         public static Vector4 operator *(Matrix4x4 m, Vector4 v)
         {
             return new Vector4(
@@ -424,64 +392,6 @@ namespace UnityEngine
                 m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
         }
 
-        // The inverse by Gauss-Jordan elimination; a singular matrix gives the zero matrix.
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                double[,] a = new double[4, 8];
-                float[] src = { m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33 };
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        a[r, c] = src[r * 4 + c];
-                    }
-                    a[r, 4 + r] = 1.0;
-                }
-                for (int c = 0; c < 4; c++)
-                {
-                    int p = c;
-                    for (int r = c + 1; r < 4; r++)
-                    {
-                        if (Math.Abs(a[r, c]) > Math.Abs(a[p, c]))
-                        {
-                            p = r;
-                        }
-                    }
-                    if (Math.Abs(a[p, c]) < 1e-12)
-                    {
-                        return new Matrix4x4();
-                    }
-                    for (int k = 0; k < 8; k++)
-                    {
-                        (a[c, k], a[p, k]) = (a[p, k], a[c, k]);
-                    }
-                    double d = a[c, c];
-                    for (int k = 0; k < 8; k++)
-                    {
-                        a[c, k] /= d;
-                    }
-                    for (int r = 0; r < 4; r++)
-                    {
-                        if (r != c && a[r, c] != 0.0)
-                        {
-                            double f = a[r, c];
-                            for (int k = 0; k < 8; k++)
-                            {
-                                a[r, k] -= f * a[c, k];
-                            }
-                        }
-                    }
-                }
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = (float)a[0, 4]; m.m01 = (float)a[0, 5]; m.m02 = (float)a[0, 6]; m.m03 = (float)a[0, 7];
-                m.m10 = (float)a[1, 4]; m.m11 = (float)a[1, 5]; m.m12 = (float)a[1, 6]; m.m13 = (float)a[1, 7];
-                m.m20 = (float)a[2, 4]; m.m21 = (float)a[2, 5]; m.m22 = (float)a[2, 6]; m.m23 = (float)a[2, 7];
-                m.m30 = (float)a[3, 4]; m.m31 = (float)a[3, 5]; m.m32 = (float)a[3, 6]; m.m33 = (float)a[3, 7];
-                return m;
-            }
-        }
     }
 
     public static class Mathf
@@ -509,7 +419,6 @@ namespace UnityEngine
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
@@ -517,41 +426,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
 
-        public static bool Approximately(float a, float b)
-        {
-            return MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), Epsilon * 8f);
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return MathF.Abs(target - current) <= maxDelta ? target : current + MathF.Sign(target - current) * maxDelta;
-        }
-
-        // A critically damped spring toward target, reaching it in about smoothTime seconds.
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = MathF.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float k = omega * deltaTime;
-            float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-            float maxChange = maxSpeed * smoothTime;
-            float change = Clamp(current - target, -maxChange, maxChange);
-            float goal = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            float result = goal + (change + temp) * decay;
-            if ((target - current > 0f) == (result > target))
-            {
-                result = target;
-                currentVelocity = 0f;
-            }
-            return result;
-        }
     }
 
     [Serializable, DataContract]
@@ -689,7 +563,6 @@ namespace UnityEngine
         public Vector3 origin { get => m_Origin; set => m_Origin = value; }
         public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
 
-        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
     }
 
     [Serializable]

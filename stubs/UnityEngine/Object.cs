@@ -349,7 +349,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone;
-        public float progress { get { return isDone ? 1 : 0; } }
     }
 
     public sealed class Coroutine : YieldInstruction
