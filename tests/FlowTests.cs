@@ -141,8 +141,10 @@ public class FlowTests
         Assert.Equal(new[] { NotificationType.AdsShow, NotificationType.AdsHide, NotificationType.AdsShow, NotificationType.AdsHide }, ads);
 
         ads.Clear();
-        var play = Run();
-        PlayerPrefs.SetString(GameSettings.PREMIUM_KEY, "");
+        var play = MainMenu();
+        StoreKitBinding.ApprovePurchasesForTest(true);
+        PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
+        play.Do("tap btnPremium", "wait 1", "tap btnBuy", "wait 1", "tap btnPlay", "wait 3");
         NotificationCenter.Post(NotificationType.PlayerDead);
         play.Do("wait 3", "tap btnClose", "wait 1", "tap btnQuit", "wait 1");
         Assert.Contains("FSM: GameLost -> Idle", play.Output);
