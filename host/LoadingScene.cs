@@ -48,11 +48,11 @@ public static class LoadingScene
         store.Settings = new StoreSettings { LifeCost = 10, CanFoodBundle1 = 50, CanFoodBundle2 = 120, CanFoodBundle3 = 300, CanFoodBundle4 = 700, CanFoodBundle5 = 1500 };
 
         var player = BuildPlayer();
-        var rig = BuildCameras(player);
+        BuildCameras();
         BuildTower();
         BuildDecor(player);
         BuildLevelEditor(editMode);
-        BuildUI(fsm, rig);
+        BuildUI(fsm);
 
         ActivateAll();
     }
@@ -110,7 +110,7 @@ public static class LoadingScene
         return player;
     }
 
-    static Transform BuildCameras(PlayerController player)
+    static void BuildCameras()
     {
         var rig = Top("CameraRig");
         rig.AddComponent<PlayerCamera>();
@@ -128,7 +128,6 @@ public static class LoadingScene
         var particle = Prefab("ForegroundParticle");
         Renderer(particle, "Particle");
         particles.particlePrefab = particle.AddComponent<ForegroundParticle>();
-        return rig.transform;
     }
 
     static void BuildTower()
@@ -204,7 +203,7 @@ public static class LoadingScene
         editor.fsmController = fsm;
     }
 
-    static void BuildUI(PlayMakerFSM fsm, Transform rig)
+    static void BuildUI(PlayMakerFSM fsm)
     {
         var uiCamera = Top("UICamera", new Vector3(0, 0, -100)).AddComponent<Camera>();
         var markers = Make("HeightMarkers", uiCamera.transform, new Vector3(0, 0, 100)).AddComponent<HeightMarkerController>();

@@ -36,7 +36,7 @@ public static class SceneKit
 
     static readonly List<GameObject> tops = new List<GameObject>();
 
-    // A root that stays inactive while it is filled; Activate wakes it.
+    // A root that stays inactive while it is filled; SetActive(true) wakes it.
     public static GameObject Root(string name)
     {
         var go = new GameObject(name);
@@ -127,8 +127,4 @@ public static class SceneKit
         return texture;
     }
 
-    public static void Activate(GameObject root)
-    {
-        root.SetActive(true);
-    }
 }

@@ -8,7 +8,7 @@ public static class ToolScenes
     {
         var root = SceneKit.Root("Logo");
         SceneKit.Add<LogoSceneLoader>("LogoSceneLoader", root.transform);
-        SceneKit.Activate(root);
+        root.SetActive(true);
     }
 
     public static void ToolsScene()
@@ -68,7 +68,7 @@ public static class ToolScenes
         SceneKit.Add<FBTest>("FBTest", t);
         SceneKit.Add<FacebookTest>("FacebookTest", t);
 
-        SceneKit.Activate(root);
+        root.SetActive(true);
     }
 
     public static void SphereScene()
@@ -85,7 +85,7 @@ public static class ToolScenes
         Sphere(t, "Medium", 5, 1.5f, false);
         Sphere(t, "Big", 11, 3, false);
 
-        SceneKit.Activate(root);
+        root.SetActive(true);
     }
 
     // A ball whose mass is its area, as SphereController reckons it.

@@ -117,7 +117,7 @@ public class GameCodeTests
             new FSMTransition { fromState = "RecordingState", transition = "go", toState = "OtherState" },
             new FSMTransition { fromState = "OtherState", transition = "back", toState = "RecordingState" }
         };
-        SceneKit.Activate(go);
+        go.SetActive(true);
         Assert.Same(fsm, FSMController.GetFSM("Test"));
 
         fsm.StartFSM();

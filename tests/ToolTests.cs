@@ -45,7 +45,7 @@ public class ToolTests
         var wrong = SceneKit.Root("Wrong").AddComponent<TowerConstructor>();
         wrong.towerBitMap = SceneKit.Bitmap(20, 1, Color.red);
         wrong.towerBricksPrefabs = new[] { template };
-        SceneKit.Activate(wrong.gameObject);
+        wrong.gameObject.SetActive(true);
         string seen = play.Do("wait 0.1");
         Assert.Contains("Error: Tower bitmap must have a width of 24 pixels", seen);
         Assert.Contains("Error: towerBitMap contains an unsupported color RGBA(1.000, 0.000, 0.000, 1.000)", seen);
