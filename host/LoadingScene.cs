@@ -280,6 +280,13 @@ public static class LoadingScene
         var invite = Panel<FriendsRequestPanel>(t, HTSequenceId.FriendsRequestScreen);
         invite.btnClose = Button(invite.transform, "btnClose");
         invite.btnSendRequest = Online(Button(invite.transform, "btnSendRequest"));
+
+        // The ad network is not rebuilt: its banner is a plain object, hidden until an ad shows.
+        var ads = Make("Ads", t).AddComponent<AdsController>();
+        ads.banner = Make("AdBanner", ads.transform);
+        ads.banner.AddComponent<tk2dSprite>();
+        Text(ads.banner.transform, "txtAd", "AD");
+        ads.banner.SetActive(false);
     }
 
     static void MainMenu(Transform ui, AppRequestPanel appRequests)

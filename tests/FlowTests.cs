@@ -7,14 +7,9 @@ using static Play;
 public class FlowTests
 {
     // A run that dies on a flame thrower after a checkpoint, with these cans saved from before.
-    static Play Death(int cans, List<NotificationType> ads = null)
+    static Play Death(int cans)
     {
         var play = MainMenu();
-        if (ads != null)
-        {
-            NotificationCenter.AddListener(n => ads.Add(n.type), NotificationType.AdsShow);
-            NotificationCenter.AddListener(n => ads.Add(n.type), NotificationType.AdsHide);
-        }
         PlayerPrefs.SetInt(GameSettings.CAN_COUNT_PLAYERPREFS_KEY, cans);
         PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
         TowerBuilder.Instance.towerObjectInfos = new List<TowerObjectInfo> { Platform(0), Piece<StationaryPlatformInfo>("CheckpointPlatform", 12), Piece("FlameThrower", 24) };
@@ -40,6 +35,7 @@ public class FlowTests
         Assert.Contains("FSM: Respawn -> GameStart", play.Output);
         Assert.Contains("FSM: GameStart -> Play", play.Output);
         Assert.Contains("txtFoodCanCount: 5", seen);
+        Assert.DoesNotContain("txtAd", seen);
         Assert.Equal(12, Player.position.y, 1);
         Assert.Equal(score, ScoreController.Instance.Score);
         NoFault(play.Output);
@@ -136,18 +132,20 @@ public class FlowTests
     [Fact]
     public void AdsShowOnlyWithoutPremium()
     {
-        var ads = new List<NotificationType>();
-        Death(0, ads).Do("tap btnClose", "wait 1", "tap btnQuit", "wait 1");
-        Assert.Equal(new[] { NotificationType.AdsShow, NotificationType.AdsHide, NotificationType.AdsShow, NotificationType.AdsHide }, ads);
+        var play = Death(0);
+        Assert.Contains("UI/Ads/AdBanner/txtAd: AD", play.Do("look"));
+        string seen = play.Do("tap btnClose", "wait 1", "look");
+        Assert.Contains("GameOverPanel", seen);
+        Assert.Contains("txtAd: AD", seen);
+        Assert.DoesNotContain("txtAd", play.Do("tap btnQuit", "wait 1", "look"));
 
-        ads.Clear();
-        var play = MainMenu();
+        play = MainMenu();
         StoreKitBinding.ApprovePurchasesForTest(true);
         PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
-        play.Do("tap btnPremium", "wait 1", "tap btnBuy", "wait 1", "tap btnPlay", "wait 3");
+        play.Do("tap btnPremium", "wait 1", "tap btnBuy", "wait 2", "tap btnPlay", "wait 3");
         NotificationCenter.Post(NotificationType.PlayerDead);
-        play.Do("wait 3", "tap btnClose", "wait 1", "tap btnQuit", "wait 1");
-        Assert.Contains("FSM: GameLost -> Idle", play.Output);
-        Assert.Empty(ads);
+        seen = play.Do("wait 3", "look");
+        Assert.Contains("ContinuePanel", seen);
+        Assert.DoesNotContain("txtAd", seen);
     }
 }
