@@ -10,8 +10,11 @@ public class UIController : MonoBehaviour
 
     // The GameController's state machine, which the panels send their events to.
     public PlayMakerFSM fsm;
+    // The main menu is the screen under the others: while it is open, currentPanelId stays None.
     [HideInInspector]
     public HTSequenceId currentPanelId = HTSequenceId.None;
+    [HideInInspector]
+    public bool mainMenuOpen;
     private Dictionary<HTSequenceId, UIPanel> panels = new Dictionary<HTSequenceId, UIPanel>();
 
     public static UIController Instance
@@ -61,9 +64,14 @@ public class UIController : MonoBehaviour
     public void ChangePanel(HTSequenceId panelId, object data)
     {
         CloseCurrentPanel();
+        if (mainMenuOpen)
+        {
+            ClosePanel(HTSequenceId.MainMenuScreen);
+        }
         UIPanel panel = panels[panelId];
         panel.data = data;
-        currentPanelId = panelId;
+        mainMenuOpen = panelId == HTSequenceId.MainMenuScreen;
+        currentPanelId = mainMenuOpen ? HTSequenceId.None : panelId;
         panel.Open();
     }
 

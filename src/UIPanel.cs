@@ -29,6 +29,10 @@ public abstract class UIPanel : MonoBehaviour
         {
             uiController.currentPanelId = HTSequenceId.None;
         }
+        if (panelId == HTSequenceId.MainMenuScreen)
+        {
+            uiController.mainMenuOpen = false;
+        }
     }
 
     protected virtual void OnOpenComplete()

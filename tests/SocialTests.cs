@@ -68,20 +68,20 @@ public class SocialTests
     }
 
     [Fact]
-    public void GiftsAddCansWhenNoPanelIsOpen()
+    public void GiftsOpenOnTheMainMenu()
     {
         var play = MainMenu();
         PlayerPrefs.SetInt(GameSettings.FIRST_PLAY_KEY, 0);
-        play.Do("gift Ann", "gift Bob", "tap btnFacebook", "wait 4");
-        Assert.DoesNotContain("FriendGiftPanel", play.Do("look"));
-
-        // The next poll comes while the run starts and no panel is open.
-        string seen = play.Do("tap btnPlay", "wait 1", "look");
+        string seen = play.Do("tap btnFacebook", "wait 1", "gift Ann", "gift Bob", "wait 6", "look");
         Assert.Contains("FriendGiftPanel/giftCounterTxt: 400", seen);
+        Assert.DoesNotContain("btnPlay", seen);
+
         seen = play.Do("tap btnAccept", "wait 1", "look");
         Assert.Equal(400, FoodCanController.Instance.CanCount);
         Assert.Contains("buttons: btnPlay", seen);
         Assert.Contains("Deleted All sent requests 2", seen);
+        Assert.Contains("buttons: btnPause", play.Do("tap btnPlay", "wait 3", "look"));
+        Assert.Single(play.Output.Split('\n'), line => line == "FSM: Idle -> GameStart");
         NoFault(play.Output);
     }
 
