@@ -18,7 +18,7 @@ public class TowerBuilder : MonoBehaviour
     public int maxDifficulty = 5;
     public float difficultySigma = 1f;
     // How many modules it takes for the mean difficulty to rise by one.
-    public float modulesPerDifficulty = 10f;
+    public float modulesPerDifficulty = 1.5f;
 
     [HideInInspector]
     public List<PlatformGroupModuleInfo> modules = new List<PlatformGroupModuleInfo>();

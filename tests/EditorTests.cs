@@ -124,16 +124,18 @@ public class EditorTests
         play.Do("mouse 320 800", "gui MoveablePlatform", "click", "click 1", "wait 1");
         var moving = All<MoveablePlatform>().Single();
         string seen = play.Do(PointAt(moving.platformRenderer), "click", "look");
-        Assert.Contains("Distance: 0, Duration: 2.0, Time Offset: 0.0, Refresh", seen.Substring(seen.IndexOf("gui:")));
+        Assert.Contains("Distance: 0, Horizontal, Vertical, Duration: 2.0, Time Offset: 0.0, Refresh", seen.Substring(seen.IndexOf("gui:")));
 
-        play.Do("type Duration 3.5", "type Distance 20", "type Time Offset abc", "gui Refresh");
+        play.Do("type Duration 3.5", "type Distance 20", "type Time Offset abc", "gui Vertical", "gui Refresh");
         var info = (MoveablePlatformInfo)moving.GetPlatformInfo();
         Assert.Equal(3.5f, info.duration);
         Assert.Equal(20f, info.distance);
         Assert.Equal(0f, info.timeOffset);
-        var turn = moving.horizontalPivot.localRotation;
+        Assert.Equal(PlatformDirection.Vertical, info.platformDirection);
+        var height = moving.horizontalPivot.localPosition.y;
         play.Do("wait 0.5");
-        Assert.NotEqual(turn, moving.horizontalPivot.localRotation);
+        Assert.NotEqual(height, moving.horizontalPivot.localPosition.y);
+        Assert.Equal(Quaternion.identity, moving.horizontalPivot.localRotation);
 
         play.Do("mouse 320 950", "gui StationaryPlatform", "click", "click 1", "wait 1");
         var second = All<StationaryPlatform>().Single(p => p.transform.position.y > 0);

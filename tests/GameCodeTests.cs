@@ -50,6 +50,8 @@ public class GameCodeTests
             Assert.Equal(module.EndPosition, starts[k + 1].position);
             Assert.True(Quaternion.Angle(module.EndRotation, starts[k + 1].rotation) < 0.5f);
         }
+        // The mean difficulty rises a step every module or two, so the hazards come within 500 m.
+        Assert.Contains(builder.towerObjectInfos, i => i.prefabName == "FlameThrower" && i.position.y < 500);
         Play.NoFault(play.Output);
     }
 

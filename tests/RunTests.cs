@@ -14,7 +14,8 @@ public class RunTests
         PlayerPrefs.SetInt(GameSettings.SCORE_KEY, 20);
         play.Do("tap btnPlay", "wait 3");
         Assert.Contains("txttopScore: BEST 20", play.Do("look"));
-        Assert.DoesNotContain("CoinGold", play.Do("list CoinGold"));
+        // Pieces spawn up to 150 above the player: the one at 168 waits for the climb.
+        Assert.DoesNotContain("168.0", play.Do("list RotatingPlatform"));
         float ringTop = Object.FindObjectsOfType(typeof(TowerSlab)).Max(s => ((TowerSlab)s).transform.position.y);
 
         // Two frames' turn keeps the player over the starting platform.
@@ -31,12 +32,12 @@ public class RunTests
             play.Do("tap btnUp", "wait 1");
             Assert.Equal(12 * i, Player.position.y, 1);
         }
-        string seen = play.Do("look", "list CoinGold");
+        string seen = play.Do("look", "list RotatingPlatform");
         int score = ScoreController.Instance.Score;
         Assert.InRange(score, 36, 54);
         Assert.Contains("txtScore: " + score, seen);
         Assert.Contains("txttopScore: BEST " + score, seen);
-        Assert.Contains("CoinGold", seen);
+        Assert.Contains("(0.0, 168.0, 0.0)", seen);
         Assert.True(Object.FindObjectsOfType(typeof(TowerSlab)).Max(s => ((TowerSlab)s).transform.position.y) > ringTop);
 
         // Turned away from the platforms, a jump lands on none of them.

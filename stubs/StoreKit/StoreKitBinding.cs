@@ -1,4 +1,5 @@
-// Stand-in for the StoreKit plug-in's calls: a catalog set up by the host; purchases fail as unpaid unless a test approved them.
+// Stand-in for the StoreKit plug-in's calls: a catalog set up by the host; purchases and restores
+// answer about a second later, and purchases fail as unpaid unless a test approved them.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -33,7 +34,7 @@ public static class StoreKitBinding
 
     public static void purchaseProduct(string productIdentifier, int quantity)
     {
-        Engine.NextFrame(() =>
+        AfterRoundTrip(() =>
         {
             if (!catalog.Any(p => p.productIdentifier == productIdentifier))
             {
@@ -55,7 +56,7 @@ public static class StoreKitBinding
 
     public static void restoreCompletedTransactions()
     {
-        Engine.NextFrame(() =>
+        AfterRoundTrip(() =>
         {
             foreach (string productIdentifier in owned.ToArray())
             {
@@ -65,6 +66,19 @@ public static class StoreKitBinding
             Debug.Log("StoreKit: restore finished");
             StoreKitManager.RaiseRestoreTransactionsFinished();
         });
+    }
+
+    // A store's round trip: the answer comes about a second later, in unscaled time.
+    static void AfterRoundTrip(System.Action answer)
+    {
+        float due = Time.realtimeSinceStartup + 1f;
+        System.Action wait = null;
+        wait = () =>
+        {
+            if (Time.realtimeSinceStartup >= due) answer();
+            else Engine.NextFrame(wait);
+        };
+        Engine.NextFrame(wait);
     }
 
     // Test-only switches: neither the host nor the game calls them.

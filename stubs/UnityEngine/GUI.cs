@@ -63,6 +63,11 @@ namespace UnityEngine
 
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options)
         {
+            for (int i = 0; i < texts.Length; i++)
+            {
+                drawing.Add(texts[i]);
+                if (clicks.Remove(texts[i])) selected = i;
+            }
             return selected;
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Social API with Game Center (a sign-in service: plain). Authentication
-// answers true, scores are recorded, and the leaderboard UI logs the recorded scores.
+// answers true, a signed-in player's scores are recorded, and the leaderboard UI logs them.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -44,9 +44,14 @@ namespace UnityEngine
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (!scores.ContainsKey(board)) scores[board] = new List<long>();
-            scores[board].Add(score);
-            Engine.NextFrame(() => callback(true));
+            // Without a signed-in player nothing is kept and the answer is false.
+            bool signedIn = localUser.authenticated;
+            if (signedIn)
+            {
+                if (!scores.ContainsKey(board)) scores[board] = new List<long>();
+                scores[board].Add(score);
+            }
+            Engine.NextFrame(() => callback(signedIn));
         }
     }
 }
