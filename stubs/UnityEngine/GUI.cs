@@ -63,10 +63,10 @@ namespace UnityEngine
 
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options)
         {
+            // Each cell is drawn and clicked as a button of its text.
             for (int i = 0; i < texts.Length; i++)
             {
-                drawing.Add(texts[i]);
-                if (clicks.Remove(texts[i])) selected = i;
+                if (Button(texts[i])) selected = i;
             }
             return selected;
         }
