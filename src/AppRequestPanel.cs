@@ -135,6 +135,12 @@ public class AppRequestPanel : UIPanel {
 	              AppRequestTypes.sends.ToString(),
 	              "title",
 	              delegate(FBResult result) { 
+			// A failed send deletes nothing; monitoring, stopped by Open, starts again.
+			if(result.Error != null){
+				Debug.LogWarning("Could not send app request: " + result.Error);
+				FacebookController.Instance.StartMonitoringAppRequests();
+				return;
+			}
 			// The counter is set before any delete is issued, so each OnDeletedAppRequest counts
 			// down to zero.
 			requestsForDeletion = selectedRequests.Count;

@@ -78,10 +78,10 @@ public class ContinuePanel : UIPanel {
 		}
 
 
-		// if we have more cans than a life costs, we can buy a life
+		// if we have at least as many cans as a life costs, we can buy a life
 		btnContinue.OnClick += HandleBtnContinue;
-		// The comparison is strict. With LifeCost 10, 10 cans is not enough but 11 is.
-		canContinue = FoodCanController.Instance.CanCount > StoreSettingsController.Instance.Settings.LifeCost;
+		// With LifeCost 10, 10 cans is enough but 9 is not.
+		canContinue = FoodCanController.Instance.CanCount >= StoreSettingsController.Instance.Settings.LifeCost;
 
 		txtCanFoodCounter.color =  canContinue ? highCanCountColor : lowCanCountColor;
 

@@ -38,7 +38,7 @@ public class CrusherPlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string inputString = GUILayout.TextField(duration.ToString("0.0"));
+        string inputString = GUILayout.TextField(duration.ToString("0.0######"));
         // Text that fails to parse leaves the previous value in place, so a half-typed number is
         // ignored for that frame.
         if (float.TryParse(inputString, out parsedDuration))
@@ -49,7 +49,7 @@ public class CrusherPlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Delay");
-        inputString = GUILayout.TextField(delay.ToString("0.0"));
+        inputString = GUILayout.TextField(delay.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedDelay))
         {
             delay = parsedDelay;
@@ -58,7 +58,7 @@ public class CrusherPlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("TimeOffset");
-        inputString = GUILayout.TextField(timeOffset.ToString("0.0"));
+        inputString = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;

@@ -27,13 +27,14 @@ public class Dragon : GenericPlatform
             moveTween.Kill();
         }
 
-        // Body tweens are only paused and rewound, then replaced by new ones in the array.
+        // Body tweens are paused, rewound and killed, then replaced by new ones in the array.
         if (bodyTweens != null)
         {
             foreach (var bodyTween in bodyTweens)
             {
                 bodyTween.Pause();
                 bodyTween.Rewind();
+                bodyTween.Kill();
             }
         }
 

@@ -159,8 +159,8 @@ public class EditorIdleState : FSMState {
 			selectionMaterialDictionary.Clear();
 			foreach (Renderer r in renderers)
 			{				
-				// A copy of each original material is kept so it can be put back on unselect.
-				selectionMaterialDictionary.Add(r,(Instantiate(r.material) as Material));
+				// Each original material is kept so it can be put back on unselect.
+				selectionMaterialDictionary.Add(r, r.sharedMaterial);
 				r.material = selectionMaterial;
 			}		
 		}

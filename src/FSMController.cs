@@ -53,7 +53,7 @@ public class FSMController : MonoBehaviour{
 		// Stopping first lets the current state's OnExit run before the controller leaves the
 		// lookup.
 		StopFSM ();
-		if( fsmDictionary.ContainsKey(fsmName) ){
+		if( fsmDictionary.ContainsKey(fsmName) && fsmDictionary[fsmName] == this ){
 			fsmDictionary.Remove(fsmName);
 		}
 	}

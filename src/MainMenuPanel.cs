@@ -49,7 +49,8 @@ public class MainMenuPanel : UIPanel {
 
 		if (PlayerPrefs.HasKey(GameSettings.GAMECENTER_PERMISSION)) {
 		    Social.localUser.Authenticate ((bool result) => { 
-    			NotificationCenter.Post(NotificationType.LoggedIntoGameCenter);
+    			if(result)
+    				NotificationCenter.Post(NotificationType.LoggedIntoGameCenter);
     		});
 		}
     }

@@ -76,7 +76,7 @@ public class MoveablePlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string inputString = GUILayout.TextField(duration.ToString("0.0"));
+        string inputString = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedDuration))
         {
             duration = parsedDuration;
@@ -85,7 +85,7 @@ public class MoveablePlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Time Offset");
-        inputString = GUILayout.TextField(timeOffset.ToString("0.0"));
+        inputString = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;

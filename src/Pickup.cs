@@ -25,7 +25,7 @@ public abstract class Pickup : TowerObject
 	
 	public override void OnDespawn()
 	{
-		NotificationCenter.AddListener(this.HandleReadyToPlay, NotificationType.ReadyToPlay);
+		NotificationCenter.RemoveListener(this.HandleReadyToPlay, NotificationType.ReadyToPlay);
 		collisionDetector.TriggerEntered -= this.HandleTriggerEnter;
 		
 		base.OnDespawn();

@@ -34,7 +34,7 @@ public class PlatformGroupModuleInfo
             TowerObjectInfo tempInfo = (TowerObjectInfo)temp.Clone();
             // Offset is added without rotating by rot, so positions are only translated.
             tempInfo.position += pos;
-            tempInfo.rotation *= rot;
+            tempInfo.rotation = rot * tempInfo.rotation;
 
             reOrientatedTowerObjectInfos.Add(tempInfo);
 

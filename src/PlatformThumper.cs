@@ -59,7 +59,7 @@ public class PlatformThumper : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string inputString = GUILayout.TextField(duration.ToString("0.0"));
+        string inputString = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedDuration))
         {
             duration = parsedDuration;
@@ -117,6 +117,8 @@ public class PlatformThumper : GenericPlatform
         base.Activate();
 
         state = PlatformThumperState.Idle;
+        if (moveTween != null)
+            moveTween.Kill();
         horizontalPivot.localPosition = new Vector3(0, distance, 0);
 
         // Built paused, with an absolute target of 0 and a bounce ease for the landing; Update

@@ -52,6 +52,7 @@ public class PoolManager : MonoBehaviour
         }
         poolIds.Clear();
         poolList.Clear();
+        pools.Clear();
     }
 
     public Pool CreatePool(GameObject prefab, int count)

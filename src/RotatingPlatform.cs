@@ -69,7 +69,7 @@ public class RotatingPlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string inputString = GUILayout.TextField(duration.ToString("0.0"));
+        string inputString = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedDuration))
         {
             duration = parsedDuration;
@@ -78,7 +78,7 @@ public class RotatingPlatform : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Time Offset");
-        inputString = GUILayout.TextField(timeOffset.ToString("0.0"));
+        inputString = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(inputString, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;

@@ -19,7 +19,7 @@ public class SlicePlatform : MoveablePlatform
         GUILayout.Label("Duration");
         // The field is redrawn from the stored value every frame, so text that fails to parse is
         // discarded and the last good value stays.
-        string result = GUILayout.TextField(duration.ToString("0.0"));
+        string result = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(result, out parsedDuration))
         {
             duration = parsedDuration;
@@ -28,7 +28,7 @@ public class SlicePlatform : MoveablePlatform
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("TimeOffset");
-        result = GUILayout.TextField(timeOffset.ToString("0.0"));
+        result = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(result, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;

@@ -45,10 +45,10 @@ public class SphereController : MonoBehaviour
 								float curArea = Mathf.Pow (transform.localScale.x / 2, 2) * Mathf.PI / 10;
 								float otherArea = Mathf.Pow (collision2D.transform.localScale.x / 2, 2) * Mathf.PI / 10;
 								float newArea = curArea + otherArea;
-								// Scale is multiplied by the area ratio itself. For example, scale
-								// 2 absorbing scale 1 gives areas 0.314 and 0.0785, a ratio of
-								// 1.25, and a new scale of 2.5.
-								Vector3 newScale = transform.localScale * (newArea / curArea);
+								// Scale is multiplied by the square root of the area ratio, so the
+								// new area is the sum. For example, scale 2 absorbing scale 1 gives
+								// areas 0.314 and 0.0785, a ratio of 1.25, and a new scale of 2.236.
+								Vector3 newScale = transform.localScale * Mathf.Sqrt (newArea / curArea);
 					
 								Debug.Log (string.Format ("previous Scale: {0} , current Area {1}, other Area {2}, new Area {3}, newScale {4}", transform.localScale, curArea, otherArea, newArea, newScale));
 					

@@ -29,7 +29,7 @@ public class SpikeRotator : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string result = GUILayout.TextField(duration.ToString("0.0"));
+        string result = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(result, out parsedDuration))
         {
             duration = parsedDuration;
@@ -38,7 +38,7 @@ public class SpikeRotator : GenericPlatform
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("TimeOffset");
-        result = GUILayout.TextField(timeOffset.ToString("0.0"));
+        result = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(result, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;

@@ -41,7 +41,7 @@ public class SwingingBall : GenericPlatform
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string result = GUILayout.TextField(duration.ToString("0.0"));
+        string result = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(result, out parsedDuration))
         {
             duration = parsedDuration;
@@ -50,7 +50,7 @@ public class SwingingBall : GenericPlatform
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("TimeOffset");
-        result = GUILayout.TextField(timeOffset.ToString("0.0"));
+        result = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(result, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;

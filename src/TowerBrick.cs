@@ -50,7 +50,8 @@ public class TowerBrick : MonoBehaviour
 								HOTween.To (this, 0.3f,
 								            new TweenParms ().Prop ("EmissiveColor", Color.black).Ease (EaseType.EaseOutQuad).Delay (0f).OnComplete (delegate {
 										// Once the glow has finished, the brick takes the material
-										// from the template it was cloned from.
+										// from the template it was cloned from, and its own copy goes.
+										Destroy (renderer.material);
 										renderer.material = originalPrefab.renderer.material;
 								}));
 						}));

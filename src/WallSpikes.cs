@@ -33,7 +33,7 @@ public class WallSpikes : TowerObject
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Duration");
-        string result = GUILayout.TextField(duration.ToString("0.0"));
+        string result = GUILayout.TextField(duration.ToString("0.0######"));
         if (float.TryParse(result, out parsedDuration))
         {
             duration = parsedDuration;
@@ -42,7 +42,7 @@ public class WallSpikes : TowerObject
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
         GUILayout.Label("TimeOffset");
-        result = GUILayout.TextField(timeOffset.ToString("0.0"));
+        result = GUILayout.TextField(timeOffset.ToString("0.0######"));
         if (float.TryParse(result, out parsedTimeOffset))
         {
             timeOffset = parsedTimeOffset;
@@ -52,7 +52,7 @@ public class WallSpikes : TowerObject
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Delay");
-        result = GUILayout.TextField(delay.ToString("0.0"));
+        result = GUILayout.TextField(delay.ToString("0.0######"));
         if (float.TryParse(result, out parsedDelay))
         {
             delay = parsedDelay;

@@ -20,12 +20,12 @@ public class FlowTests
     [Fact]
     public void DeathOffersAContinueThatRestartsAtTheCheckpoint()
     {
-        var play = Death(15);
+        var play = Death(10);
         string seen = play.Do("look");
         Assert.Contains("FSM: Play -> AddLife", play.Output);
         Assert.DoesNotContain("InGamePanel", seen);
         Assert.Contains("ContinuePanel/txtLifeCost: 10", seen);
-        Assert.Contains("ContinuePanel/txtCanFoodCounter: 15", seen);
+        Assert.Contains("ContinuePanel/txtCanFoodCounter: 10", seen);
         Assert.Equal(Color.green, Find<ContinuePanel>().txtCanFoodCounter.color);
         Assert.NotEqual(Vector3.one, Find<ContinuePanel>().continuePivot.localScale);
         int score = ScoreController.Instance.Score;
@@ -34,7 +34,7 @@ public class FlowTests
         Assert.Contains("FSM: AddLife -> Respawn", play.Output);
         Assert.Contains("FSM: Respawn -> GameStart", play.Output);
         Assert.Contains("FSM: GameStart -> Play", play.Output);
-        Assert.Contains("txtFoodCanCount: 5", seen);
+        Assert.Contains("txtFoodCanCount: 0", seen);
         Assert.DoesNotContain("txtAd", seen);
         Assert.Equal(12, Player.position.y, 1);
         Assert.Equal(score, ScoreController.Instance.Score);
@@ -44,7 +44,7 @@ public class FlowTests
     [Fact]
     public void TooFewCansDimContinueAndPulseBuy()
     {
-        var play = Death(10);
+        var play = Death(9);
         var panel = Find<ContinuePanel>();
         string seen = play.Do("look");
         Assert.Equal(Color.red, panel.txtCanFoodCounter.color);

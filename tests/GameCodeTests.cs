@@ -105,6 +105,11 @@ public class GameCodeTests
         Assert.Same(first, pool.inactiveObjects.Last());
         Assert.Null(pools.Spawn<HeightMarker>("Unknown", Vector3.zero, Quaternion.identity));
         Assert.Contains("Topping up Pool Marker", play.Output);
+
+        pools.ClearPool();
+        pools.CreatePool(marker.gameObject, 1);
+        play.Do("wait 0.1");
+        Assert.True(pools.Spawn<HeightMarker>("Marker", Vector3.zero, Quaternion.identity).gameObject.activeInHierarchy);
     }
 
     [Fact]

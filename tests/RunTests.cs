@@ -62,6 +62,9 @@ public class RunTests
         play.Do("wait 1");
         Assert.Equal(1, FoodCanController.Instance.CanCount);
         Assert.Equal(Vector3.zero, coin.innerPivot.localScale);
+        int listening = NotificationCenter.GetListenerCount(NotificationType.ReadyToPlay);
+        PoolManager.Instance.Despawn(coin);
+        Assert.Equal(listening - 1, NotificationCenter.GetListenerCount(NotificationType.ReadyToPlay));
         NoFault(play.Output);
     }
 

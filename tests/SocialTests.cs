@@ -58,6 +58,12 @@ public class SocialTests
         play.Do("wait 6");
         Assert.DoesNotContain("Received app request", play.Do("wait 6"));
 
+        // A send that fails deletes nothing, and the requests come back.
+        seen = play.Do("offline", "tap btnCheckAll", "tap btnSend", "wait 1", "online", "wait 6", "look");
+        Assert.DoesNotContain("Deleted All sent requests", seen);
+        Assert.Contains("btnAppRequestMail/appRequestCounter: 2", seen);
+        play.Do("wait 1.5", "tap btnAppRequestMail", "wait 1");
+
         seen = play.Do("tap btnCheckAll", "tap btnSend", "wait 1", "look");
         Assert.Contains("buttons: btnPlay", seen);
         Assert.Equal("sends", FB.SentRequests.Last().Data);

@@ -58,8 +58,8 @@ public class ToolTests
         var play = new Play("SphereScene");
         var player = All<SphereController>().Single(s => s.isPlayer).gameObject;
         play.Do("collide Player Small", "collide Player Medium", "wait 1.5");
-        Assert.Equal(2.5f, player.transform.localScale.x, 2);
-        Assert.Equal(Mathf.PI * 1.25f * 1.25f / 10, player.rigidbody2D.mass, 3);
+        Assert.Equal(2 * Mathf.Sqrt(1.25f), player.transform.localScale.x, 2);
+        Assert.Equal(Mathf.PI * 1.25f / 10, player.rigidbody2D.mass, 3);
         string seen = play.Do("list SphereController");
         Assert.DoesNotContain("Small", seen);
         Assert.Contains("Medium (5.0, 0.0, 0.0) scale (1.5, 1.5, 1.5)", seen);
@@ -120,7 +120,7 @@ public class ToolTests
         hidden.SetActive(false);
 
         root.SetLayerRecursively(5);
-        Assert.Equal(new[] { 5, 5, 0 }, new[] { root.layer, child.layer, hidden.layer });
+        Assert.Equal(new[] { 5, 5, 5 }, new[] { root.layer, child.layer, hidden.layer });
         new GameObject("Pools").AddComponent<PoolManager>().SetLayerRecursively(root, 7);
         Assert.Equal(new[] { 7, 7, 7 }, new[] { root.layer, child.layer, hidden.layer });
     }

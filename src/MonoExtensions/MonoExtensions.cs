@@ -11,9 +11,8 @@ namespace MonoExtensions
 		/// <param name="layer"></param>
 		public static void SetLayerRecursively( this GameObject gameObject, int layer)
 		{
-			// By default this includes the object's own Transform and its active descendants only,
-			// so inactive children keep their layer.
-			Transform[] targets = gameObject.GetComponentsInChildren<Transform>();
+			// This includes the object's own Transform and all its descendants, inactive ones too.
+			Transform[] targets = gameObject.GetComponentsInChildren<Transform>(true);
 			
 			foreach (Transform target in targets)
 			{

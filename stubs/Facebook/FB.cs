@@ -84,9 +84,9 @@ public static class FB
     {
         Engine.NextFrame(() =>
         {
-            if (!loggedIn)
+            if (!loggedIn || Application.internetReachability == NetworkReachability.NotReachable)
             {
-                Answer(callback, NotLoggedIn());
+                Answer(callback, loggedIn ? new FBResult(null, "no connection") : NotLoggedIn());
                 return;
             }
             // With no recipients given, the request goes to every friend, as if all were picked in the dialog.
