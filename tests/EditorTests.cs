@@ -137,7 +137,7 @@ public class EditorTests
         Assert.NotEqual(height, moving.horizontalPivot.localPosition.y);
         Assert.Equal(Quaternion.identity, moving.horizontalPivot.localRotation);
 
-        play.Do("mouse 320 950", "gui StationaryPlatform", "click", "click 1", "wait 1");
+        play.Do("mouse 320 1400", "gui StationaryPlatform", "click", "click 1", "wait 1");
         var second = All<StationaryPlatform>().Single(p => p.transform.position.y > 0);
         play.Do(PointAt(second.platformRenderer), "click", "gui Starting Platform", "wait 0.1");
         Assert.True(second.isStartingPlatform);
