@@ -126,8 +126,14 @@ public class RunTests
         }.Concat(At<SpikeRotator>(110).spikes).ToArray();
         var before = poses.Select(t => t.localRotation.eulerAngles + t.localPosition + t.localScale).ToArray();
         Assert.NotEqual(first.horizontalPivot.localRotation, second.horizontalPivot.localRotation);
-        play.Do("wait 0.3");
-        var moved = poses.Select((t, i) => (t.localRotation.eulerAngles + t.localPosition + t.localScale - before[i]).magnitude > 0.01f).ToArray();
+        // Sampled every 0.1 s, as a yoyo can pass back through the starting pose at a single instant.
+        var moved = new bool[poses.Length];
+        for (int step = 0; step < 3; step++)
+        {
+            play.Do("wait 0.1");
+            for (int i = 0; i < poses.Length; i++)
+                moved[i] |= (poses[i].localRotation.eulerAngles + poses[i].localPosition + poses[i].localScale - before[i]).magnitude > 0.01f;
+        }
         Assert.All(moved.Take(7), Assert.True);
         Assert.Contains(true, moved.Skip(7));
         Assert.Equal(0, thumper.horizontalPivot.localPosition.y, 1);
