@@ -1,4 +1,4 @@
-// Issue 9: the level editor, through the host's EditorScene.
+// The level editor, through the host's EditorScene.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 6: death, continue, game over, pause, the tutorial and the score screen, through the host.
+// Death, continue, game over, pause, the tutorial and the score screen, through the host.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 5: a run, its pieces and the singularity, through the host.
+// A run, its pieces and the singularity, through the host.
 using System.Linq;
 using UnityEngine;
 using Xunit;

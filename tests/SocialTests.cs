@@ -1,4 +1,4 @@
-// Issue 8: Facebook, Game Center, Twitter and connectivity, through the host.
+// Facebook, Game Center, Twitter and connectivity, through the host.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 4: the start and a run, through the host.
+// The start and a run, through the host.
 using Xunit;
 
 public class StartTests

@@ -1,4 +1,4 @@
-// Issue 7: the store's can bundles and Premium, through the host. Only these tests approve or own a purchase.
+// The store's can bundles and Premium, through the host. Only these tests approve or own a purchase.
 using UnityEngine;
 using Xunit;
 using static Play;

@@ -1,4 +1,4 @@
-// Issue 10: the tool and prototype scenes through the host, and the library calls that no scene makes.
+// The tool and prototype scenes through the host, and the library calls that no scene makes.
 using System.Collections.Generic;
 using System.Linq;
 using MonoExtensions;
