@@ -63,24 +63,24 @@ public class CrumblingPlatform : GenericPlatform
 		
 		// we will loop through the shuffled cube list,
 		//  each has an offset as the tween goes on
-		float val = 0;
+		float randomPointInTime = 0;
 		foreach(Transform cube in shuffledCubeList)
 		{
 			// down
-			this.fractureSequence.Insert(val, 
+			this.fractureSequence.Insert(randomPointInTime, 
 				HOTween.To(cube, 1.5f, new TweenParms()
 					.Prop("localPosition", cube.localPosition - new Vector3(0,50,0))
 					.Ease(EaseType.EaseInCubic)));
 			
 			// scale it into 0
-			this.fractureSequence.Insert(val, 
+			this.fractureSequence.Insert(randomPointInTime, 
 				HOTween.To(cube, 1f, new TweenParms()
 					.Prop("localScale", Vector3.zero)
 					.Ease(EaseType.EaseInCirc)));
 			
 			// Each cube starts 0 to 0.05 seconds after the previous one; with 100 cubes the last
 			// starts at most 5 seconds in, or 2.5 seconds at double time scale.
-			val += UnityEngine.Random.Range(0f, 0.05f);
+			randomPointInTime += UnityEngine.Random.Range(0f, 0.05f);
 		}
         this.fractureSequence.timeScale = 2.0f;
 

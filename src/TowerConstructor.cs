@@ -45,21 +45,21 @@ public class TowerConstructor : MonoBehaviour
 				}
 
 
-				Color[] arr = towerBitMap.GetPixels ();
+				Color[] pixels = towerBitMap.GetPixels ();
 				// Integer division rounds down. For example, a 24-wide, 10-tall image gives 240
 				// pixels and 10 rows.
-				towerHeight = arr.Length / radialSlabCount;
+				towerHeight = pixels.Length / radialSlabCount;
 				// GetPixels lists rows from the bottom up, so the first pixels become the lowest
 				// ring.
-				for (int i = 0; i < arr.Length; i++) {
-						if (!brickTypeColorCodeDict.ContainsKey (arr [i])) {
-								Debug.LogError ("towerBitMap contains an unsupported color " + arr [i]);
+				for (int i = 0; i < pixels.Length; i++) {
+						if (!brickTypeColorCodeDict.ContainsKey (pixels [i])) {
+								Debug.LogError ("towerBitMap contains an unsupported color " + pixels [i]);
 						}
 						// Colours must match exactly. An unlisted colour throws
 						// KeyNotFoundException here, after the log.
-						brickTypeMap.Add (brickTypeColorCodeDict [arr [i]]);
+						brickTypeMap.Add (brickTypeColorCodeDict [pixels [i]]);
 				}
-				Debug.Log (arr.Length);
+				Debug.Log (pixels.Length);
 		}
 
 
