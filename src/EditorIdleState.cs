@@ -67,12 +67,12 @@ public class EditorIdleState : FSMState {
 				//Un-Select Previous Selected Item
 				if (previousHit != null)
 				{
-					HightLightObject(previousHit.root, false);
+					HighlightObject(previousHit.root, false);
 					previousHit = null;
 				}
 
 				//Select Current Item
-				HightLightObject(hit.transform.root, true);
+				HighlightObject(hit.transform.root, true);
 				selectedObject = hit.transform.root.GetComponent<TowerObject>();
 				
 				previousHit = hit.transform.root;
@@ -101,7 +101,7 @@ public class EditorIdleState : FSMState {
 		{
 			if (Input.GetMouseButtonDown(0) && previousHit != null)
 			{
-				HightLightObject(previousHit, false);
+				HighlightObject(previousHit, false);
 				previousHit = null;
 			}
 		}
@@ -149,7 +149,7 @@ public class EditorIdleState : FSMState {
 	/// <summary>
 	///  Keeps a record of the current materials for each child object, along with giving them the highlighted material
 	/// </summary>
-	private void HightLightObject(Transform target, bool isEnabled)
+	private void HighlightObject(Transform target, bool isEnabled)
 	{
 		if (isEnabled)
 		{	

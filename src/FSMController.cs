@@ -116,10 +116,10 @@ public class FSMController : MonoBehaviour{
 
 		// fromState and toState must both appear in stateNames. Only the first transition with a
 		// given name from a state is kept.
-		foreach( FSMTransition tranistion in transitions ){
-			FSMState state = stateMap[ tranistion.fromState ];
-			if( state.map.ContainsKey( tranistion.transition ) == false ){
-				state.map.Add( tranistion.transition, stateMap[ tranistion.toState ] );
+		foreach( FSMTransition fsmTransition in transitions ){
+			FSMState state = stateMap[ fsmTransition.fromState ];
+			if( state.map.ContainsKey( fsmTransition.transition ) == false ){
+				state.map.Add( fsmTransition.transition, stateMap[ fsmTransition.toState ] );
 			}
 		}
 

@@ -84,8 +84,8 @@ public class HTSequence : MonoBehaviour {
                     .AutoKill(false));
 
                 var tween = control.GetTween();
-                var _containerControls = new List<HTControl>();
-                _containerControls.Add(control);
+                var containerControls = new List<HTControl>();
+                containerControls.Add(control);
 
                 // An AnimationCurve ease needs the control's curve copied onto the tween, or the
                 // tween has no curve to follow.
@@ -93,7 +93,7 @@ public class HTSequence : MonoBehaviour {
                     tween.easeAnimationCurve = control.curve;
 
                 sequence.Insert(control.delay, tween);
-                _sequenceControlsDictionary.Add(control.animationName, _containerControls);
+                _sequenceControlsDictionary.Add(control.animationName, containerControls);
 
                 sequenceDictionary.Add(control.animationName, sequence);
             }
@@ -146,7 +146,7 @@ public class HTSequence : MonoBehaviour {
     /// An unknown id logs an error and returns, so onComplete is never called. The timeScale stays
     /// set on the sequence for later plays.
     /// </summary>
-    public void Play(HTSequenceId sequenceName, bool Reverse, float timeScale, TweenDelegate.TweenCallback onComplete)
+    public void Play(HTSequenceId sequenceName, bool reverse, float timeScale, TweenDelegate.TweenCallback onComplete)
     {
         if (!sequenceDictionary.ContainsKey(sequenceName))
         {
@@ -155,30 +155,30 @@ public class HTSequence : MonoBehaviour {
         }
 
 
-        var seqenceControls = _sequenceControlsDictionary[sequenceName];
+        var sequenceControls = _sequenceControlsDictionary[sequenceName];
 
-        foreach (var control in seqenceControls)
+        foreach (var control in sequenceControls)
         {
             // Each control adjusts its ease for the play direction before the sequence runs.
-            control.UpdateEaseType(Reverse);
+            control.UpdateEaseType(reverse);
         }
 
         var seq = sequenceDictionary[sequenceName];
 
         seq.timeScale = timeScale;
-        if (!Reverse)
+        if (!reverse)
         {
 
             seq.ApplyCallback(CallbackType.OnComplete, () =>
             {
-                OnComplete(new HTSequenceEventArgs { animationName = sequenceName, isReverse = Reverse });
+                OnComplete(new HTSequenceEventArgs { animationName = sequenceName, isReverse = reverse });
 
                 if (onComplete != null)
                     onComplete();
             }
             );
             seq.PlayForward();
-            OnStart(new HTSequenceEventArgs { animationName = sequenceName, isReverse = Reverse });
+            OnStart(new HTSequenceEventArgs { animationName = sequenceName, isReverse = reverse });
         }
         else
         {
@@ -186,14 +186,14 @@ public class HTSequence : MonoBehaviour {
             // than OnComplete.
             seq.ApplyCallback(CallbackType.OnRewinded, () =>
             {
-                OnComplete(new HTSequenceEventArgs { animationName = sequenceName, isReverse = Reverse });
+                OnComplete(new HTSequenceEventArgs { animationName = sequenceName, isReverse = reverse });
                 if (onComplete != null)
                     onComplete();
 
             }
             );
             seq.PlayBackwards();
-            OnStart(new HTSequenceEventArgs { animationName = sequenceName, isReverse = Reverse });
+            OnStart(new HTSequenceEventArgs { animationName = sequenceName, isReverse = reverse });
         }
 
     }
