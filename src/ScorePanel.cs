@@ -8,7 +8,7 @@ public class ScorePanel : UIPanel {
 	public override void Open ()
 	{
 		btnClose.OnClick += HandleOnClickBtnClose;
-	    txtScore.text = PlayerPrefs.GetInt("Score", 0).ToString();
+	    txtScore.text = PlayerPrefs.GetInt(GameSettings.SCORE_KEY, 0).ToString();
 		txtScore.Commit();
         base.Open ();
     }
