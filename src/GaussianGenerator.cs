@@ -51,15 +51,13 @@ public class GaussianGenerator {
 
     public float NextDouble(float mu, float sigma, float min, float max, int roundToDigits)
     {
-        float num = NextDouble(mu, sigma, min, max);
-        float rounded = Round(num, roundToDigits);
-        return rounded;
+        return Round(NextDouble(mu, sigma, min, max), roundToDigits);
     }
 
     public float Round(float value, int digits)
     {
         // For example, Round(3.14159f, 2) scales to 314.159, rounds to 314, and returns 3.14.
-        float mult = Mathf.Pow(10.0f, (float)digits);
+        float mult = Mathf.Pow(10.0f, digits);
         return Mathf.Round(value * mult) / mult;
     }
 }

@@ -33,22 +33,17 @@ public class HTFadeAnimation : HTControl
     /// </summary>
     object GetTargetObject()
     {
-        object targetObject = null;
-
         tk2dSprite sprite = GetComponent<tk2dSprite>();
-        targetObject = sprite;
         if (sprite != null)
-            return targetObject;
+            return sprite;
 
         tk2dTextMesh label = GetComponent<tk2dTextMesh>();
-        targetObject = label;
         if (label != null)
-            return targetObject;
+            return label;
 
         tk2dSlicedSprite slicedSprite = GetComponent<tk2dSlicedSprite>();
-        targetObject = slicedSprite;
         if (slicedSprite != null)
-            return targetObject;
+            return slicedSprite;
 
         Debug.LogError("No compatible component types were found. Upgrade the HTFadeAnimation to handle other components");
         return null;

@@ -30,19 +30,19 @@ public class PlatformGroupModuleInfo
 
         for (int i = 0; i < towerObjectInfos.Count; i++)
         {
-            TowerObjectInfo temp = towerObjectInfos[i];
-            TowerObjectInfo tempInfo = (TowerObjectInfo)temp.Clone();
+            TowerObjectInfo originalInfo = towerObjectInfos[i];
+            TowerObjectInfo placedInfo = (TowerObjectInfo)originalInfo.Clone();
             // Offset is added without rotating by rot, so positions are only translated.
-            tempInfo.position += pos;
-            tempInfo.rotation = rot * tempInfo.rotation;
+            placedInfo.position += pos;
+            placedInfo.rotation = rot * placedInfo.rotation;
 
-            reOrientatedTowerObjectInfos.Add(tempInfo);
+            reOrientatedTowerObjectInfos.Add(placedInfo);
 
             // Matches by reference against the original entry, not the clone, so it depends on
             // startModuleInfo being one of towerObjectInfos.
-            if (temp == (TowerObjectInfo)startModuleInfo)
+            if (originalInfo == startModuleInfo)
             {
-                startingPlatformInfo = (StationaryPlatformInfo)tempInfo;
+                startingPlatformInfo = (StationaryPlatformInfo)placedInfo;
             }
         }
 
@@ -72,20 +72,20 @@ public class PlatformGroupModuleInfo
 
         for (int i = 0; i < towerObjectInfos.Count; i++)
         {
-            TowerObjectInfo tempInfo = towerObjectInfos[i];
+            TowerObjectInfo info = towerObjectInfos[i];
             // The start module is skipped here because its own values are still needed as the
             // reference for every other object.
-            if (tempInfo != startModuleInfo)
+            if (info != startModuleInfo)
             {
-                tempInfo.rotation = Quaternion.Inverse(startModuleInfo.rotation) * tempInfo.rotation;
-                tempInfo.position -= startModuleInfo.position;
+                info.rotation = Quaternion.Inverse(startModuleInfo.rotation) * info.rotation;
+                info.position -= startModuleInfo.position;
             }
         }
         startModuleInfo.rotation = Quaternion.identity;
         startModuleInfo.position = Vector3.zero;
 
         //Clear out the end module stuff
-        towerObjectInfos.Remove((TowerObjectInfo)endModuleInfo);
+        towerObjectInfos.Remove(endModuleInfo);
     }
 }
 
